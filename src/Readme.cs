@@ -1,0 +1,18 @@
+using UnityEngine;
+
+/// <summary>
+/// Editor-only asset holding a title, icon and list of text sections with optional links.
+/// </summary>
+public class Readme : ScriptableObject
+{
+    public Texture2D icon;
+    public string title;
+    public Section[] sections;
+    public bool loadedLayout;
+
+    [System.Serializable]
+    public class Section
+    {
+        public string heading, text, linkText, url;
+    }
+}
