@@ -98,6 +98,9 @@ namespace UnityEngine.PlayerLoop
             PlayerPrefs.DeleteAll();
         }
 
+        /// <summary>The objects at the top of the hierarchy, in order.</summary>
+        public static GameObject[] Raices() => raices.ToArray();
+
         static void Cargar()
         {
             string nombre = escenaPendiente;

@@ -76,6 +76,7 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => componentes.OfType<T>().FirstOrDefault();
+        public T[] GetComponents<T>() => componentes.OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>()
         {
