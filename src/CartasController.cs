@@ -49,15 +49,10 @@ public class CartasController : MonoBehaviour
 
     public void Update()
     {
-        // Play becomes clickable only with all three slots full and is disabled only when all
-        // three are empty; partial fills keep the last state.
-        if (posUno && posDos && posTres && canEditButtonState)
+        // Play is clickable only while all three slots are full.
+        if (canEditButtonState)
         {
-            buttonPlay.interactable = true;
-        }
-        else if (!posUno && !posDos && !posTres && canEditButtonState)
-        {
-            buttonPlay.interactable = false;
+            buttonPlay.interactable = posUno && posDos && posTres;
         }
 
         // While a play is resolving, slot flags follow the staff list so destroyed entries read as
