@@ -387,6 +387,8 @@ public class CartasController : MonoBehaviour
                 break;
             }
         }
+        // A joker played in the last slot leaves its scriptable here; it must not reach the next play.
+        scriptablePentagrama.Clear();
         posUno = false;
         posDos = false;
         posTres = false;
