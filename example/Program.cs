@@ -81,6 +81,12 @@ public static class Programa
         {
             return "bad arguments: " + linea;
         }
+        catch (Exception e)
+        {
+            // A failing handler is printed, as the engine's console does, and the host goes on.
+            Console.Error.WriteLine(e);
+            return "";
+        }
         Motor.Fotograma();
         return "";
     }
