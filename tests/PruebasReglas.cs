@@ -38,7 +38,7 @@ public class PruebasReglas : Juego
     {
         EmpezarNivel();
         var tipos = Enumerable.Range(0, 7).GroupBy(h => Carta(h).GetComponent<CartaLogic>().scriptable).Select(g => g.First()).ToArray();
-        SimbolosDeLaMano(tipos[1], tipos[0], tipos[2]);
+        SimbolosDeLaMano(tipos[1], tipos[0], tipos[0]);
         var enemigo = Enemigos[0];
         Click(Carta(tipos[1]));
         Click(Carta(tipos[0]));

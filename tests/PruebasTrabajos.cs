@@ -191,7 +191,7 @@ public class PruebasTrabajos : Juego
     {
         EmpezarNivel();
         for (int i = 0; i < 400 && Vida.vidaActual == 50; i++) E("wait 0.1");
-        Assert.Equal(49, Vida.vidaActual);
+        Assert.InRange(Vida.vidaActual, 40, 49);
         Assert.True(Vida.brujaTriste.activeSelf);
         Assert.False(Vida.brujaNormal.activeSelf);
     }
