@@ -51,11 +51,11 @@ namespace UnityEngine.PlayerLoop
         public static void Fotograma()
         {
             vivos.RemoveAll(c => c.destruido);
-            Time.deltaTime = Time.timeScale / (Application.targetFrameRate > 0 ? Application.targetFrameRate : 60);
+            Time.deltaTime = Time.timeScale / Application.targetFrameRate;
             reloj += Time.deltaTime;
             List<MonoBehaviour> pendientes;
             while ((pendientes = Activos().Where(m => !m.iniciado).ToList()).Count > 0)
-                foreach (var m in pendientes.Where(m => !m.iniciado))
+                foreach (var m in pendientes)
                 {
                     m.iniciado = true;
                     Llamar(m, "Start");

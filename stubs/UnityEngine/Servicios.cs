@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using UnityEngine.PlayerLoop;
 
 namespace UnityEngine
 {
@@ -14,7 +13,6 @@ namespace UnityEngine
         public static float deltaTime;
         public static float fixedDeltaTime = 0.02f;
         public static float timeScale = 1;
-        public static float time => (float)Motor.reloj;
     }
 
     public static class Application
