@@ -148,9 +148,9 @@ public class Enemigo : MonoBehaviour
                     }
 
                 }
-                else if (simbolosDisponibles[0] == apagado && simbolosDisponibles[1] == apagado)
+                else if (simbolosDisponibles[0] == apagado && simbolosDisponibles[1] == apagado && simbolosDisponibles[2] != apagado)
                 {
-                    // Switching off the third slot is what kills the enemy.
+                    // Switching off the third slot is what kills the enemy, once.
                     if (pulsado[i] == joker)
                     {
                         simbolosDisponibles[2] = apagado;

@@ -30,7 +30,8 @@ public class PruebasReglas : Juego
         Assert.Equal(Lista("apagado", "apagado", "apagado"), activo.simbolosDisponibles);
         Assert.False(activo.canAttack);
         Assert.False(activo.transform.GetChild(0).GetChild(0).gameObject.activeSelf);
-        Assert.NotNull(activo.GetComponentInChildren<ProjectileFireCastle>());
+        activo.ComprobarSimbolos(Lista("joker", "libro", "daga"));
+        Assert.Single(Enumerable.Range(0, activo.transform.childCount), i => activo.transform.GetChild(i).GetComponent<ProjectileFireCastle>() != null);
     }
 
     [Fact]
