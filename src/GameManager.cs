@@ -126,8 +126,10 @@ public class GameManager : MonoBehaviour
 
             if (gameObject != null)
             {
-                gameObject.SetActive(true);
+                // Encender turns the enemy toward the castle before activating it, so OnEnable's
+                // first hop already heads there.
                 gameObject.GetComponent<Enemigo>().Encender();
+                gameObject.SetActive(true);
                 yield return new WaitForSeconds(5.6f);
             }
         }

@@ -159,7 +159,9 @@ public class PruebasTrabajos : Juego
         Assert.All(Enemigos, e => Assert.All(e.simbolosDisponibles, s => Assert.Contains(s.Nombre, new[] { "libro", "cristal", "daga", "bola", "caldero" })));
         Assert.Single(Enemigos, e => e.gameObject.activeSelf);
         Assert.InRange(Enemigos.Single(e => e.gameObject.activeSelf).transform.childCount - 3, 40, 69);
-        E("wait 5.6");
+        E("wait 0.7");
+        Assert.InRange(Vector3.Distance(Enemigos.Single(e => e.gameObject.activeSelf).transform.position, Vector3.zero), 38.4f, 38.6f);
+        E("wait 4.9");
         Assert.All(Enemigos, e => Assert.True(e.gameObject.activeSelf));
         E("wait 20");
         Assert.All(Enemigos, e => Assert.True(e.shouldAttack));
