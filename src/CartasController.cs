@@ -206,6 +206,11 @@ public class CartasController : MonoBehaviour
             }
             else
             {
+                // A saved card on the staff goes back down, so the staff is free after the reset.
+                if (auxiliar.GetComponent<CartaLogic>().isUp)
+                {
+                    auxiliar.GetComponent<CartaLogic>().Button();
+                }
                 i++;
             }
             // Stops when the index reaches the end, after all remaining cards were kept.

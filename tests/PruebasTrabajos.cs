@@ -138,9 +138,12 @@ public class PruebasTrabajos : Juego
         var otra = Carta(4);
         Click(otra);
         E("click CasaJoker/Joker");
+        Click(guardada);
         E("click Interfaz/Reset");
         E("wait 2.5");
         Assert.Same(guardada, Carta(1));
+        Assert.False(guardada.GetComponent<CartaLogic>().isUp);
+        Assert.Equal(Controller.posicionesSpawn[1].transform.position, guardada.transform.position);
         Assert.True(otra == null);
         Assert.All(Controller.posicionesSpawn, h => Assert.Equal(1, h.transform.childCount));
         Assert.False(Controller.posUno || Controller.posDos || Controller.posTres);
