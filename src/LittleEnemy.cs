@@ -164,8 +164,8 @@ public class LittleEnemy : MonoBehaviour
             && Vector3.Distance(this.transform.position, forceToEnemy.transform.position) < 30)
         {
             // The fireball spawns 4 units above the enemy; its own Awake launches it.
-            Instantiate(attackBall, new Vector3(this.transform.position.x, this.transform.position.y + 4, this.transform.position.z), Quaternion.identity);
-            attackBall.GetComponent<ProjectileFire>().Fire();      
+            GameObject bola = Instantiate(attackBall, new Vector3(this.transform.position.x, this.transform.position.y + 4, this.transform.position.z), Quaternion.identity);
+            bola.GetComponent<ProjectileFire>().Fire();      
             Invoke("Attack", Random.Range(8f,25f));
         }
     }
