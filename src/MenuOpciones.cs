@@ -28,11 +28,12 @@ public class MenuOpciones : MonoBehaviour
     {
         menuController = GameObject.Find("MenuController");
 
-        // Defaults to 0.5 when nothing is saved. Setting a slider can fire its change callback,
-        // which saves the same value back.
+        // Volumes default to 0.5 and sensitivity to the slider's own value when nothing is saved.
+        // Setting a slider can fire its change callback, which saves the same value back.
         sliderGeneral.value = PlayerPrefs.GetFloat("VolumenGeneral", .5f);
         sliderMusica.value = PlayerPrefs.GetFloat("VolumenMusica", .5f);
         sliderEfectos.value = PlayerPrefs.GetFloat("VolumenEfectos", .5f);
+        sliderSensibilidad.value = PlayerPrefs.GetFloat("Sensibilidad", sliderSensibilidad.value);
 
         AudioListener.volume = sliderGeneral.value;
     }
