@@ -116,21 +116,21 @@ public class CartasController : MonoBehaviour
         for (int i = 0; i < posicionesSpawn.Length; i++)
         {
             Vector3 sizeCartas = new Vector3(0.16f, 0.24f, 1f);
-            GameObject asd = RestoCartas();
+            GameObject nuevaCarta = RestoCartas();
 
-            asd.transform.SetParent(posicionesSpawn[ObtenerPosicion()].transform, false);
-            asd.transform.localPosition = Vector3.zero;
+            nuevaCarta.transform.SetParent(posicionesSpawn[ObtenerPosicion()].transform, false);
+            nuevaCarta.transform.localPosition = Vector3.zero;
 
             // Starts 250 units below the slot so TweenIn can rise into place.
-            Vector3 menos100aux = asd.transform.position;
-            menos100aux.y -= 250;
-            asd.transform.position = menos100aux;
+            Vector3 posicionInicial = nuevaCarta.transform.position;
+            posicionInicial.y -= 250;
+            nuevaCarta.transform.position = posicionInicial;
 
-            asd.GetComponent<CartaLogic>().StartTweenIn();
+            nuevaCarta.GetComponent<CartaLogic>().StartTweenIn();
 
             // Scale is set after parenting with worldPositionStays false, giving the fixed 0.16 by
             // 0.24 card size.
-            asd.transform.localScale = sizeCartas;
+            nuevaCarta.transform.localScale = sizeCartas;
 
         }
         CartasALista();
@@ -143,18 +143,18 @@ public class CartasController : MonoBehaviour
             if (posicionesSpawn[i].transform.childCount == 0)
             {
                 Vector3 sizeCartas = new Vector3(0.16f, 0.24f, 1f);
-                GameObject asd = RestoCartas();
+                GameObject nuevaCarta = RestoCartas();
 
-                asd.transform.SetParent(posicionesSpawn[i].transform, false);
-                asd.transform.localPosition = Vector3.zero;
+                nuevaCarta.transform.SetParent(posicionesSpawn[i].transform, false);
+                nuevaCarta.transform.localPosition = Vector3.zero;
 
-                Vector3 menos100aux = asd.transform.position;
-                menos100aux.y -= 250;
-                asd.transform.position = menos100aux;
+                Vector3 posicionInicial = nuevaCarta.transform.position;
+                posicionInicial.y -= 250;
+                nuevaCarta.transform.position = posicionInicial;
 
-                asd.GetComponent<CartaLogic>().StartTweenIn();
+                nuevaCarta.GetComponent<CartaLogic>().StartTweenIn();
 
-                asd.transform.localScale = sizeCartas;
+                nuevaCarta.transform.localScale = sizeCartas;
 
             }
         }

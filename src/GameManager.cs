@@ -121,15 +121,15 @@ public class GameManager : MonoBehaviour
         for (int i = 0; i < nivelData.numEnemigos; i++)
         {
             int rand = UnityEngine.Random.Range(0, enemiesApagados.Count);
-            GameObject gameObject = enemiesApagados[rand];
+            GameObject enemigo = enemiesApagados[rand];
             enemiesApagados.RemoveAt(rand);
 
-            if (gameObject != null)
+            if (enemigo != null)
             {
                 // Encender turns the enemy toward the castle before activating it, so OnEnable's
                 // first hop already heads there.
-                gameObject.GetComponent<Enemigo>().Encender();
-                gameObject.SetActive(true);
+                enemigo.GetComponent<Enemigo>().Encender();
+                enemigo.SetActive(true);
                 yield return new WaitForSeconds(5.6f);
             }
         }

@@ -87,8 +87,8 @@ public class ScriptVida : MonoBehaviour
     {
         // Scaled time, so it stalls while paused.
         yield return new WaitForSeconds(2f);
-        GameObject boolScene = GameObject.Find("MenuController");
-        nivelData = boolScene.GetComponent<Menucontroller>().niveles[boolScene.GetComponent<Menucontroller>().chosenLevel];
+        GameObject menuController = GameObject.Find("MenuController");
+        nivelData = menuController.GetComponent<Menucontroller>().niveles[menuController.GetComponent<Menucontroller>().chosenLevel];
         screenVictoria.SetActive(true);
         gameManager.AddDinero(10);
         dineroText.text = PlayerPrefs.GetInt("Dinero").ToString();
