@@ -160,11 +160,11 @@ public class CartaLogic : MonoBehaviour
     {
         if (saveCard)
         {
-            transform.GetChild(1).transform.gameObject.SetActive(true);
+            transform.GetChild(1).gameObject.SetActive(true);
         }
         else
         {
-            transform.GetChild(1).transform.gameObject.SetActive(false);
+            transform.GetChild(1).gameObject.SetActive(false);
         }
     }
 }

@@ -102,11 +102,8 @@ public class CartasController : MonoBehaviour
 
     public GameObject RestoCartas()
     {
-        GameObject carta;
-
         int indiceCarta = UnityEngine.Random.Range(0, cartasPrefab.Length);
-        carta = Instantiate(cartasPrefab[indiceCarta]);   
-        return carta;
+        return Instantiate(cartasPrefab[indiceCarta]);
     }
 
     public void AparecerCartas()
@@ -261,9 +258,9 @@ public class CartasController : MonoBehaviour
             textColor.a = 0.2f;
             jokerLogic.buttonJoker.GetComponentInChildren<TMPro.TextMeshProUGUI>().color = textColor;
 
-            var imagenJoker = jokerLogic.jokerImagen.GetComponent<Image>().color;
+            var imagenJoker = jokerLogic.jokerImagen.color;
             imagenJoker.a = 0.2f;
-            jokerLogic.jokerImagen.GetComponent<Image>().color = imagenJoker;
+            jokerLogic.jokerImagen.color = imagenJoker;
         }
 
         GameObject carta = null;

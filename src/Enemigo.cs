@@ -105,7 +105,7 @@ public class Enemigo : MonoBehaviour
         {
             // Parented to the enemy so they travel with it. ExplodeBallCorrutina detaches them
             // before the enemy is destroyed.
-            GameObject bicho = Instantiate(littleEnemy, transform.position, transform.rotation, transform);
+            Instantiate(littleEnemy, transform.position, transform.rotation, transform);
         }
     }
     /// <summary>
@@ -174,7 +174,7 @@ public class Enemigo : MonoBehaviour
     public void EnemyDeathAnimation()
     {
         canAttack = false;
-        transform.GetChild(0).transform.GetChild(0).gameObject.SetActive(false);
+        transform.GetChild(0).GetChild(0).gameObject.SetActive(false);
         Instantiate(attackBall, new Vector3(castillo.transform.position.x, castillo.transform.position.y + 5, castillo.transform.position.z), Quaternion.identity, transform);
     }
     public void ExplodeBall()
@@ -193,7 +193,7 @@ public class Enemigo : MonoBehaviour
         {
             if (this.transform.GetChild(i).gameObject.name == "LittleEnemigo(Clone)")
             {
-                this.transform.GetChild(i).gameObject.transform.parent = null;
+                this.transform.GetChild(i).parent = null;
             }
         }
         //Particula de explosion
@@ -201,7 +201,7 @@ public class Enemigo : MonoBehaviour
         explosionParticle.Play();
 
         // Leaving the enemies list is what lets ScriptVida.Victoria see the count reach zero.
-        gamemanager.GetComponent<GameManager>().enemies.Remove(this.gameObject);
+        gamemanager.enemies.Remove(this.gameObject);
         Destroy(gameObject);
     }
     public void SetEnemyCards(List<ScriptableCarta> cards)

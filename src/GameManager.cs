@@ -60,14 +60,7 @@ public class GameManager : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        GameObject[] array = new GameObject[nivelData.numEnemigos];
         numberOfObjects = nivelData.numEnemigos;
-        int[] arraypendiente = new int[3];
-        arraypendiente[0] = 1;
-        arraypendiente[1] = 2;
-        arraypendiente[2] = 0;
-
-        arraypendiente[2] = 2;
 
         enemies = new List<GameObject>();
 

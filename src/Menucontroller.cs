@@ -57,7 +57,7 @@ public class Menucontroller : MonoBehaviour
         {
             // A per-iteration copy so each listener keeps its own index.
             int a = i;
-            botonesArray[i].GetComponent<Button>().onClick.AddListener(() => CambiarEscenaNivel1(a));
+            botonesArray[i].onClick.AddListener(() => CambiarEscenaNivel1(a));
         }
 
         if (instance == null)

@@ -37,7 +37,7 @@ public class RatonSobreObjeto : MonoBehaviour , IPointerEnterHandler, IPointerEx
         if (!moveable && !gameObject.GetComponent<CartaLogic>().isUp)
         {
             LeanTween.moveY(this.gameObject, transform.parent.position.y, 0.15f);
-            transform.localScale = originalScale; ;
+            transform.localScale = originalScale;
             transform.parent.SetAsFirstSibling();
             moveable = true;
         }
